@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace FrameSize.Tests
+{
+    /// <summary>
+    /// Drives the program's forms from a test: seeds the registry, answers the modal dialogs a
+    /// step opens, and reaches the forms' private controls and fields.
+    /// </summary>
+    static class Ui
+    {
+        public const string Key = "Software\\Zenrorel\\FrameSize";
+
+        /// <summary>
+        /// Writes a complete set of settings, so frmMain starts without the first-run notice.
+        /// </summary>
+        public static void Seed(int width, int height, string folder, int quality, bool stamp)
+        {
+            Registry.CurrentUser.DeleteSubKeyTree(Key, false);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Key))
+            {
+                key.SetValue("FrameWidth", width);
+                key.SetValue("FrameHeight", height);
+                key.SetValue("OutputFolder", folder);
+                key.SetValue("OutputQuality", quality);
+                key.SetValue("InfoStamp", stamp);
+            }
+        }
+
+        /// <summary>
+        /// Runs step on this thread. Each modal form it opens is handed, once, to the next of
+        /// answers; a message box's text is added to the returned list. A test fails rather than
+        /// hangs when an unexpected dialog opens: it is closed and reported.
+        /// </summary>
+        public static List<string> Answering(Action step, params Action<Form>[] answers)
+        {
+            var texts = new List<string>();
+            var seen = new HashSet<Form>();
+            var queue = new Queue<Action<Form>>(answers);
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!f.Modal || !f.Visible || !seen.Add(f)) { continue; }
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        texts.Add((string)Field(f, "msgbox_text"));
+                    }
+                    Action<Form> answer = queue.Count > 0 ? queue.Dequeue() : Unexpected;
+                    f.BeginInvoke((Action)(() => answer(f)));
+                }
+            };
+            timer.Start();
+            try { step(); }
+            finally { timer.Dispose(); }
+            Assert.Empty(queue);
+            return texts;
+        }
+
+        /// <summary>Presses a message box's OK.</summary>
+        public static void Ok(Form f)
+        {
+            f.DialogResult = DialogResult.OK;
+        }
+
+        static void Unexpected(Form f)
+        {
+            f.Close();
+            throw new Exception("Unexpected dialog: " + f.Text);
+        }
+
+        /// <summary>Types text into a file dialog's file name box and presses Open or Save.</summary>
+        public static Action<Form> Choose(string text)
+        {
+            return f =>
+            {
+                Control[] all = All(f).ToArray();
+                all.OfType<ComboBox>().Last().Text = text;
+                all.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save" || b.Text == "&Open" || b.Text == "&Save").PerformClick();
+            };
+        }
+
+        public static IEnumerable<Control> All(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (Control grand in All(child)) { yield return grand; }
+            }
+        }
+
+        public static T Control<T>(Form f, string name) where T : Control
+        {
+            return (T)f.Controls.Find(name, true).Single();
+        }
+
+        public static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo fi = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (fi != null) { return fi.GetValue(o); }
+            }
+            throw new MissingFieldException(name);
+        }
+    }
+}
