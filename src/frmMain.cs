@@ -379,7 +379,7 @@ namespace FrameSize
             // Zero means "never set". These defaults give 480x234 pixels and quality 10, which the
             // encoder turns into 100.
             if (frameHeight == 0) { frameHeight = 234; }
-            if (outputFolder == null || outputFolder == "") { outputFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\My FrameSize Pictures"; }
+            if (outputFolder == null || outputFolder == "") { outputFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "My FrameSize Pictures"); }
             if (outputQuality == 0) { outputQuality = 10; }
             // A zero width means the settings were never saved. The notice about default settings
             // is shown only in that case, and only then is the default output folder created.
@@ -387,7 +387,7 @@ namespace FrameSize
             {
                 frameWidth = 480;
                 MessageBox.Show("FrameSize is currently using default settings that are as follows:\n\nFrame Width: " + frameWidth.ToString() + " pixels" + "\nFrame Height: " + frameHeight.ToString() + " pixels" + "\nOutput Folder: " + outputFolder + "\nOutput Quality: Maximum" + "\n\nThese settings can be changed to match the screen dimensions of your photo frame by selecting Options from the Tools menu." + "\n\nAny changes made to the settings will be saved, and this message will no longer appear.", "FrameSize");
-                if (!Directory.Exists(outputFolder) && outputFolder == Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\My FrameSize Pictures")
+                if (!Directory.Exists(outputFolder) && outputFolder == Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "My FrameSize Pictures"))
                 {
                     try
                     {
@@ -1526,11 +1526,11 @@ namespace FrameSize
 
                 // The output name is the input name with its extension removed and "_fs.jpg"
                 // added, inside outputFolder. An existing file of that name is overwritten.
-                sliderFrameImage.Save(outputFolder + "\\" + Path.GetFileNameWithoutExtension(inFileName) + "_fs.jpg", myImageCodecInfo, myEncoderParameters);
+                sliderFrameImage.Save(Path.Combine(outputFolder, Path.GetFileNameWithoutExtension(inFileName) + "_fs.jpg"), myImageCodecInfo, myEncoderParameters);
             }
             catch
             {
-                MessageBox.Show("Failed to write to file " + outputFolder + "\\" + Path.GetFileNameWithoutExtension(inFileName) + "_fs.jpg", "FrameSize Error");
+                MessageBox.Show("Failed to write to file " + Path.Combine(outputFolder, Path.GetFileNameWithoutExtension(inFileName) + "_fs.jpg"), "FrameSize Error");
                 return;
             }
             // Update results textbox

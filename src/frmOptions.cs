@@ -289,7 +289,7 @@ namespace FrameSize
             // Personal folder. Only that path is created here.
             if (System.IO.Directory.Exists(this.txtOutputFolder.Text) == false)  // Handle non-existant folders
             {
-                if (this.txtOutputFolder.Text == Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\My FrameSize Pictures")
+                if (this.txtOutputFolder.Text == Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "My FrameSize Pictures"))
                 {
                     // Create the output folder
                     try

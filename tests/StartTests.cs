@@ -23,7 +23,7 @@ namespace FrameSize.Tests
                 Assert.Equal(480, main.frameWidth);
                 Assert.Equal(234, main.frameHeight);
                 Assert.Equal(10, main.outputQuality);
-                Assert.Equal(folder, main.outputFolder.Replace('\\', '/'));
+                Assert.Equal(folder, main.outputFolder);
                 Assert.True(Directory.Exists(folder));
             }
         }

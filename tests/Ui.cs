@@ -42,25 +42,38 @@ namespace FrameSize.Tests
         public static List<string> Answering(Action step, params Action<Form>[] answers)
         {
             var texts = new List<string>();
-            var seen = new HashSet<Form>();
+            var errors = new List<string>();
+            var seen = new Dictionary<Form, DateTime>();
             var queue = new Queue<Action<Form>>(answers);
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (!f.Modal || !f.Visible || !seen.Add(f)) { continue; }
+                    if (!f.Modal || !f.Visible) { continue; }
+                    if (seen.ContainsKey(f))
+                    {
+                        // An answer that did not close its dialog must not hang the test.
+                        if (DateTime.Now - seen[f] > TimeSpan.FromSeconds(20)) { errors.Add("Still open: " + f.Text); f.Close(); }
+                        continue;
+                    }
+                    seen[f] = DateTime.Now;
                     if (f.GetType().Name == "MessageBoxForm")
                     {
                         texts.Add((string)Field(f, "msgbox_text"));
                     }
-                    Action<Form> answer = queue.Count > 0 ? queue.Dequeue() : Unexpected;
-                    f.BeginInvoke((Action)(() => answer(f)));
+                    Action<Form> answer = queue.Count > 0 ? queue.Dequeue() : null;
+                    f.BeginInvoke((Action)(() =>
+                    {
+                        try { if (answer == null) { throw new Exception("Unexpected dialog"); } answer(f); }
+                        catch (Exception ex) { errors.Add(f.Text + ": " + ex.Message); f.Close(); }
+                    }));
                 }
             };
             timer.Start();
             try { step(); }
             finally { timer.Dispose(); }
+            Assert.Empty(errors);
             Assert.Empty(queue);
             return texts;
         }
@@ -71,21 +84,26 @@ namespace FrameSize.Tests
             f.DialogResult = DialogResult.OK;
         }
 
-        static void Unexpected(Form f)
-        {
-            f.Close();
-            throw new Exception("Unexpected dialog: " + f.Text);
-        }
-
         /// <summary>Types text into a file dialog's file name box and presses Open or Save.</summary>
         public static Action<Form> Choose(string text)
         {
             return f =>
             {
                 Control[] all = All(f).ToArray();
-                all.OfType<ComboBox>().Last().Text = text;
+                all.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = text;
                 all.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save" || b.Text == "&Open" || b.Text == "&Save").PerformClick();
             };
+        }
+
+        /// <summary>Opens one photo through File > Open, answering the file dialog.</summary>
+        public static void Open(frmMain main, string path)
+        {
+            Answering(() => Menu(main, "openToolStripMenuItem").PerformClick(), Choose(path));
+        }
+
+        public static ToolStripMenuItem Menu(frmMain main, string name)
+        {
+            return (ToolStripMenuItem)Field(main, name);
         }
 
         public static IEnumerable<Control> All(Control c)
