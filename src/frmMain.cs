@@ -1209,7 +1209,7 @@ namespace FrameSize
 
             // Determine source furthest left and top corners and cropped size
             ieL = Convert.ToInt32((pbPhoto.Width - scaledPicWidth) / 2);
-            ieT = 0;
+            ieT = Convert.ToInt32((pbPhoto.Height - scaledPicHeight) / 2);
             // Maps the on-screen selection back to source pixels. For example, with a 480-pixel
             // selection on a 960-pixel scaled picture of a 3000-pixel image, scw = 480/960*3000 =
             // 1500.
@@ -1217,8 +1217,8 @@ namespace FrameSize
             // The source height comes from the width and the frame ratio, not from
             // selectionHeight. This keeps the crop at exactly the frame's shape.
             sch = Convert.ToInt32((decimal)scw / frameRatio);
-            // ieL repeats the horizontal centring offset used in InitialisePictureBox. ieT is
-            // zero, so scy assumes the picture starts at the top of the picture box.
+            // ieL and ieT repeat the centring offsets used in InitialisePictureBox, so scx and scy
+            // are measured from the picture's own top-left corner.
             scx = Convert.ToInt32(((decimal)selectionX - ieL) / scaledPicWidth * pbPhoto.Image.Width);
             scy = Convert.ToInt32(((decimal)selectionY - ieT) / scaledPicHeight * pbPhoto.Image.Height);
 

@@ -71,6 +71,29 @@ namespace FrameSize.Tests
         }
 
         [Fact]
+        public void AWidePhotoSavesTheSelectedRows()
+        {
+            // 3000 x 1000, top 300 rows blue: the picture is centred vertically in the box.
+            string photo = Photos.Jpeg(folder, "wide.jpg", 3000, 1000, g =>
+            {
+                g.Clear(Color.Red);
+                g.FillRectangle(Brushes.Blue, 0, 0, 3000, 300);
+            });
+            using (frmMain main = Main(10, false))
+            {
+                Ui.Open(main, photo);
+                decimal selectedRows = (decimal)(int)Ui.Field(main, "selectionHeight") / (int)Ui.Field(main, "scaledPicHeight") * 1000;
+                Save(main);
+
+                using (var output = new Bitmap(Path.Combine(folder, "wide_fs.jpg")))
+                {
+                    Assert.True(Photos.IsBlue(output.GetPixel(240, 0)));
+                    Assert.InRange(Photos.BlueRows(output) / 234m, 300 / selectedRows - 0.05m, 300 / selectedRows + 0.05m);
+                }
+            }
+        }
+
+        [Fact]
         public void AFolderThatCannotBeWrittenShowsTheFailure()
         {
             string photo = Photos.Jpeg(folder, "photo2.jpg", 800, 600, g => g.Clear(Color.Red));
