@@ -1760,7 +1760,9 @@ namespace FrameSize
             if (pbPhoto.Image != null)
             {
                 // Rotates the image held in memory. The crop uses the rotated pixels, and the file
-                // on disk is left unchanged.
+                // on disk is left unchanged. A copy is rotated, as Mono's libgdiplus crashes when
+                // rotating an image it has already drawn.
+                pbPhoto.Image = (Image)pbPhoto.Image.Clone();
                 pbPhoto.Image.RotateFlip(RotateFlipType.Rotate90FlipNone);
                 pbPhoto.Refresh();
                 InitialisePictureBox();
