@@ -14,13 +14,6 @@ namespace FrameSize.Tests
     /// </summary>
     static class Photos
     {
-        public static string Folder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "FrameSizeTests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
-
         public static string Jpeg(string folder, string name, int width, int height, Action<Graphics> paint, string make = null, string title = null, string dateTaken = null)
         {
             string path = Path.Combine(folder, name);

@@ -6,26 +6,11 @@ using Xunit;
 
 namespace FrameSize.Tests
 {
-    public class SaveTests : IDisposable
+    public class SaveTests : FolderTests
     {
-        string folder = Photos.Folder();
-
-        public void Dispose()
-        {
-            Directory.Delete(folder, true);
-        }
-
-        frmMain Main(int quality, bool stamp)
-        {
-            Ui.Seed(480, 234, folder, quality, stamp);
-            var main = new frmMain();
-            main.Show();
-            return main;
-        }
-
         static void Save(frmMain main)
         {
-            Ui.Control<Button>(main, "btnSave").PerformClick();
+            Ui.Field<Button>(main, "btnSave").PerformClick();
         }
 
         [Fact]
@@ -38,7 +23,7 @@ namespace FrameSize.Tests
                 g.FillRectangle(Brushes.Blue, 0, 0, 800, 100);
                 g.FillRectangle(Brushes.Lime, 800, 0, 800, 100);
             });
-            using (frmMain main = Main(10, false))
+            using (frmMain main = Ui.Shown(folder))
             {
                 Ui.Open(main, photo);
                 Save(main);
@@ -52,7 +37,7 @@ namespace FrameSize.Tests
                     // The 4:3 photo crops from its top edge: 1600 x 780 source rows from row 2.
                     Assert.InRange(Photos.BlueRows(output), 26, 32);
                 }
-                Assert.StartsWith("Output Image photo1_fs.jpg Dimensions 480x234 Quality: 8 (Max)\r\n", Ui.Control<TextBox>(main, "txtResults").Text);
+                Assert.StartsWith("Output Image photo1_fs.jpg Dimensions 480x234 Quality: 8 (Max)\r\n", Ui.Field<TextBox>(main, "txtResults").Text);
             }
         }
 
@@ -60,13 +45,13 @@ namespace FrameSize.Tests
         public void LowQualityShowsNoQualityFigure()
         {
             string photo = Photos.Jpeg(folder, "low.jpg", 800, 600, g => g.Clear(Color.Red));
-            using (frmMain main = Main(2, false))
+            using (frmMain main = Ui.Shown(folder, 2))
             {
                 Ui.Open(main, photo);
                 Save(main);
 
                 Assert.True(File.Exists(Path.Combine(folder, "low_fs.jpg")));
-                Assert.StartsWith("Output Image low_fs.jpg Dimensions 480x234 Quality: \r\n", Ui.Control<TextBox>(main, "txtResults").Text);
+                Assert.StartsWith("Output Image low_fs.jpg Dimensions 480x234 Quality: \r\n", Ui.Field<TextBox>(main, "txtResults").Text);
             }
         }
 
@@ -79,10 +64,10 @@ namespace FrameSize.Tests
                 g.Clear(Color.Red);
                 g.FillRectangle(Brushes.Blue, 0, 0, 3000, 300);
             });
-            using (frmMain main = Main(10, false))
+            using (frmMain main = Ui.Shown(folder))
             {
                 Ui.Open(main, photo);
-                decimal selectedRows = (decimal)(int)Ui.Field(main, "selectionHeight") / (int)Ui.Field(main, "scaledPicHeight") * 1000;
+                decimal selectedRows = (decimal)Ui.Field<int>(main, "selectionHeight") / Ui.Field<int>(main, "scaledPicHeight") * 1000;
                 Save(main);
 
                 using (var output = new Bitmap(Path.Combine(folder, "wide_fs.jpg")))
@@ -98,7 +83,7 @@ namespace FrameSize.Tests
         {
             string photo = Photos.Jpeg(folder, "photo2.jpg", 800, 600, g => g.Clear(Color.Red));
             string missing = Path.Combine(folder, "missing");
-            using (frmMain main = Main(10, false))
+            using (frmMain main = Ui.Shown(folder))
             {
                 main.outputFolder = missing;
                 Ui.Open(main, photo);
@@ -107,14 +92,14 @@ namespace FrameSize.Tests
 
                 Assert.Equal("Failed to write to file " + Path.Combine(missing, "photo2_fs.jpg"), Assert.Single(texts));
                 Assert.False(File.Exists(Path.Combine(missing, "photo2_fs.jpg")));
-                Assert.Equal("", Ui.Control<TextBox>(main, "txtResults").Text);
+                Assert.Equal("", Ui.Field<TextBox>(main, "txtResults").Text);
             }
         }
 
         [Fact]
         public void StampLinesFollowTheSlotRules()
         {
-            using (frmMain main = Main(10, true))
+            using (frmMain main = Ui.Shown(folder, stamp: true))
             {
                 main.GetType().GetField("inFileName", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(main, Path.Combine(folder, "photo.jpg"));
                 Func<string[], DateTime, string, string, string, string> line = (slots, taken, title, subject, make) =>
@@ -140,7 +125,7 @@ namespace FrameSize.Tests
             string photo = exif
                 ? Photos.Jpeg(folder, "stamp.jpg", 800, 600, g => g.Clear(Color.White), "Acme", "A Long Picture Title", "2010:07:14 09:30:05")
                 : Photos.Jpeg(folder, "stamp.jpg", 800, 600, g => g.Clear(Color.White));
-            using (frmMain main = Main(10, true))
+            using (frmMain main = Ui.Shown(folder, stamp: true))
             {
                 main.infoStampDataTop1 = infoStampTypes.dateTaken;
                 main.infoStampDataTop2 = infoStampTypes.timeTaken;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -91,19 +92,28 @@ namespace FrameSize.Tests
             {
                 Control[] all = All(f).ToArray();
                 all.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = text;
-                all.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save" || b.Text == "&Open" || b.Text == "&Save").PerformClick();
+                all.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
             };
         }
 
         /// <summary>Opens one photo through File > Open, answering the file dialog.</summary>
         public static void Open(frmMain main, string path)
         {
-            Answering(() => Menu(main, "openToolStripMenuItem").PerformClick(), Choose(path));
+            Answering(() => Click(main, "openToolStripMenuItem"), Choose(path));
         }
 
-        public static ToolStripMenuItem Menu(frmMain main, string name)
+        public static void Click(frmMain main, string item)
         {
-            return (ToolStripMenuItem)Field(main, name);
+            Field<ToolStripItem>(main, item).PerformClick();
+        }
+
+        /// <summary>Seeds the settings and shows the main window, as the program starts it.</summary>
+        public static frmMain Shown(string folder, int quality = 10, bool stamp = false)
+        {
+            Seed(480, 234, folder, quality, stamp);
+            var main = new frmMain();
+            main.Show();
+            return main;
         }
 
         public static IEnumerable<Control> All(Control c)
@@ -115,9 +125,9 @@ namespace FrameSize.Tests
             }
         }
 
-        public static T Control<T>(Form f, string name) where T : Control
+        public static T Field<T>(object o, string name)
         {
-            return (T)f.Controls.Find(name, true).Single();
+            return (T)Field(o, name);
         }
 
         public static object Field(object o, string name)
@@ -128,6 +138,17 @@ namespace FrameSize.Tests
                 if (fi != null) { return fi.GetValue(o); }
             }
             throw new MissingFieldException(name);
+        }
+    }
+
+    /// <summary>Gives each test a folder of its own, deleted afterwards.</summary>
+    public abstract class FolderTests : IDisposable
+    {
+        protected string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FrameSizeTests", Guid.NewGuid().ToString("N"))).FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
         }
     }
 }
