@@ -615,6 +615,7 @@ namespace FrameSize
             frmOptions frm = new frmOptions();
 
             frm.ShowDialog(this);
+            frm.Dispose();
             Application.DoEvents();
             Thread.Sleep(500);
             InitialisePictureBox();

@@ -91,15 +91,18 @@ namespace FrameSize.Tests
         [Fact]
         public void CancelChangesNothing()
         {
+            Form dialog = null;
             using (frmMain main = Ui.Shown(folder))
             {
                 Ui.Answering(() => Ui.Click(main, "optionsToolStripMenuItem"), f =>
                 {
+                    dialog = f;
                     Ui.Field<TextBox>(f, "txtWidth").Text = "999";
                     Ui.Field<CheckBox>(f, "chkInfoStamp").Checked = true;
                     Ui.Field<Button>(f, "btnCancel").PerformClick();
                 });
 
+                Assert.True(dialog.IsDisposed);
                 Assert.Equal(480, main.frameWidth);
                 Assert.False(main.infoStamp);
                 Assert.Equal(480, Stored("FrameWidth"));
