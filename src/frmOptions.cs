@@ -214,14 +214,17 @@ namespace FrameSize
         private void btnOk_Click(object sender, System.EventArgs e)
         {
             bool myFolderCreated = false;
+            int width;
+            int height;
+            int quality;
             try
             {
                 // Validate the numeric frame width input
-                ((frmMain)this.Owner).frameWidth = Convert.ToInt32(this.txtWidth.Text);
+                width = Convert.ToInt32(this.txtWidth.Text);
 
                 // Zero and negative widths are rejected because the ratio below divides by this
                 // size.
-                if (((frmMain)this.Owner).frameWidth <= 0)
+                if (width <= 0)
                 {
                     MessageBox.Show("The Frame Width field must be greater than 0 pixels");
                     return;
@@ -236,9 +239,9 @@ namespace FrameSize
             try
             {
                 // Validate the numeric frame height input
-                ((frmMain)this.Owner).frameHeight = Convert.ToInt32(this.txtHeight.Text);
+                height = Convert.ToInt32(this.txtHeight.Text);
 
-                if (((frmMain)this.Owner).frameHeight <= 0)
+                if (height <= 0)
                 {
                     MessageBox.Show("The Frame Height field must be greater than 0 pixels");
                     return;
@@ -254,7 +257,7 @@ namespace FrameSize
             try
             {
                 // Validate the numeric output quality slider bar input
-                ((frmMain)this.Owner).outputQuality = Convert.ToInt32(this.trkQuality.Value);
+                quality = Convert.ToInt32(this.trkQuality.Value);
             }
             catch
             {
@@ -263,28 +266,6 @@ namespace FrameSize
                 return;
             }
 
-            //Flag for the info stamp checkbox
-            ((frmMain)this.Owner).infoStamp = chkInfoStamp.Checked;
-
-            // Flag for the 10 info stamp comboboxes
-            ((frmMain)this.Owner).infoStampDataTop1 = cboInfoStampDataTop1.Text;
-            ((frmMain)this.Owner).infoStampDataTop2 = cboInfoStampDataTop2.Text;
-            ((frmMain)this.Owner).infoStampDataTop3 = cboInfoStampDataTop3.Text;
-            ((frmMain)this.Owner).infoStampDataTop4 = cboInfoStampDataTop4.Text;
-            ((frmMain)this.Owner).infoStampDataTop5 = cboInfoStampDataTop5.Text;
-            ((frmMain)this.Owner).infoStampRightJustifyTop = chkRightJustifyTop.Checked;
-
-            ((frmMain)this.Owner).infoStampDataBottom1 = cboInfoStampDataBottom1.Text;
-            ((frmMain)this.Owner).infoStampDataBottom2 = cboInfoStampDataBottom2.Text;
-            ((frmMain)this.Owner).infoStampDataBottom3 = cboInfoStampDataBottom3.Text;
-            ((frmMain)this.Owner).infoStampDataBottom4 = cboInfoStampDataBottom4.Text;
-            ((frmMain)this.Owner).infoStampDataBottom5 = cboInfoStampDataBottom5.Text;
-            ((frmMain)this.Owner).infoStampRightJustifyBottom = chkRightJustifyBottom.Checked;
-
-            //Flag for the calculated image ratio
-            ((frmMain)this.Owner).frameRatio = Convert.ToDecimal(this.txtWidth.Text) / Convert.ToDecimal(this.txtHeight.Text);
-            // Flag for the output folder text
-            ((frmMain)this.Owner).outputFolder = this.txtOutputFolder.Text;
             // A missing folder fails unless it is exactly the default folder under the user's
             // Personal folder. Only that path is created here.
             if (System.IO.Directory.Exists(this.txtOutputFolder.Text) == false)  // Handle non-existant folders
@@ -310,6 +291,32 @@ namespace FrameSize
                     return;
                 }
             }
+            // Every check has passed, so the values go to the main window
+            ((frmMain)this.Owner).frameWidth = width;
+            ((frmMain)this.Owner).frameHeight = height;
+            ((frmMain)this.Owner).outputQuality = quality;
+            //Flag for the info stamp checkbox
+            ((frmMain)this.Owner).infoStamp = chkInfoStamp.Checked;
+
+            // Flag for the 10 info stamp comboboxes
+            ((frmMain)this.Owner).infoStampDataTop1 = cboInfoStampDataTop1.Text;
+            ((frmMain)this.Owner).infoStampDataTop2 = cboInfoStampDataTop2.Text;
+            ((frmMain)this.Owner).infoStampDataTop3 = cboInfoStampDataTop3.Text;
+            ((frmMain)this.Owner).infoStampDataTop4 = cboInfoStampDataTop4.Text;
+            ((frmMain)this.Owner).infoStampDataTop5 = cboInfoStampDataTop5.Text;
+            ((frmMain)this.Owner).infoStampRightJustifyTop = chkRightJustifyTop.Checked;
+
+            ((frmMain)this.Owner).infoStampDataBottom1 = cboInfoStampDataBottom1.Text;
+            ((frmMain)this.Owner).infoStampDataBottom2 = cboInfoStampDataBottom2.Text;
+            ((frmMain)this.Owner).infoStampDataBottom3 = cboInfoStampDataBottom3.Text;
+            ((frmMain)this.Owner).infoStampDataBottom4 = cboInfoStampDataBottom4.Text;
+            ((frmMain)this.Owner).infoStampDataBottom5 = cboInfoStampDataBottom5.Text;
+            ((frmMain)this.Owner).infoStampRightJustifyBottom = chkRightJustifyBottom.Checked;
+
+            //Flag for the calculated image ratio
+            ((frmMain)this.Owner).frameRatio = Convert.ToDecimal(this.txtWidth.Text) / Convert.ToDecimal(this.txtHeight.Text);
+            // Flag for the output folder text
+            ((frmMain)this.Owner).outputFolder = this.txtOutputFolder.Text;
             // Write option variables to the registry
             ((frmMain)this.Owner).WriteOptionsToRegistry();
             // All clear - close the options dialog

@@ -74,16 +74,20 @@ namespace FrameSize.Tests
         {
             using (frmMain main = Ui.Shown(folder))
             {
+                object[] before = Settings(main);
                 var texts = Ui.Answering(() => Ui.Click(main, "optionsToolStripMenuItem"), f =>
                 {
                     Ui.Field<TextBox>(f, box).Text = box == "txtOutputFolder" ? Path.Combine(folder, value) : value;
                     Ui.Field<TextBox>(f, "txtWidth").Text = box == "txtWidth" ? value : "640";
+                    Ui.Field<TrackBar>(f, "trkQuality").Value = 5;
+                    Ui.Field<CheckBox>(f, "chkInfoStamp").Checked = true;
                     Ui.Field<Button>(f, "btnOk").PerformClick();
                     Assert.True(f.Visible);
                     Ui.Field<Button>(f, "btnCancel").PerformClick();
                 }, Ui.Ok);
 
                 Assert.Equal(message, Assert.Single(texts));
+                Assert.Equal(before, Settings(main));
                 Assert.Equal(480, Stored("FrameWidth"));
             }
         }
