@@ -1567,7 +1567,8 @@ namespace FrameSize
                 }
                 else
                 {
-                    pbPhoto.Image = Image.FromFile(inFileNames[sequentialIndex]);
+                    try { pbPhoto.Image = Image.FromFile(inFileNames[sequentialIndex]); }
+                    catch { MessageBox.Show("Failed to open file " + inFileNames[sequentialIndex], "FrameSize Error"); return; }
                     InitialisePictureBox();
 
                     inFileName = inFileNames[sequentialIndex];
@@ -1630,13 +1631,15 @@ namespace FrameSize
             Thread.Sleep(500);
             if (rtnval == DialogResult.OK)
             {
+                // The first selected file is loaded straight away. Later files are loaded only
+                // when Save, Skip or Back reaches them.
+                try { pbPhoto.Image = Image.FromFile(fd.FileNames[0]); }
+                catch { MessageBox.Show("Failed to open file " + fd.FileNames[0], "FrameSize Error"); return; }
+
                 // Display file information
                 inFileNames = fd.FileNames;
                 sequentialIndex = 0;
-                // The first selected file is loaded straight away. Later files are loaded only
-                // when Save, Skip or Back reaches them.
                 inFileName = inFileNames[sequentialIndex];
-                pbPhoto.Image = Image.FromFile(inFileName);
                 InitialisePictureBox();
 
                 sequentialMode = true;
@@ -1705,7 +1708,8 @@ namespace FrameSize
                 }
                 else
                 {
-                    pbPhoto.Image = Image.FromFile(inFileNames[sequentialIndex]);
+                    try { pbPhoto.Image = Image.FromFile(inFileNames[sequentialIndex]); }
+                    catch { MessageBox.Show("Failed to open file " + inFileNames[sequentialIndex], "FrameSize Error"); return; }
                     InitialisePictureBox();
 
                     inFileName = inFileNames[sequentialIndex];
@@ -1779,7 +1783,8 @@ namespace FrameSize
                 sequentialIndex--;
                 if (sequentialMode)
                 {
-                    pbPhoto.Image = Image.FromFile(inFileNames[sequentialIndex]);
+                    try { pbPhoto.Image = Image.FromFile(inFileNames[sequentialIndex]); }
+                    catch { MessageBox.Show("Failed to open file " + inFileNames[sequentialIndex], "FrameSize Error"); return; }
                     InitialisePictureBox();
 
                     inFileName = inFileNames[sequentialIndex];

@@ -95,6 +95,39 @@ namespace FrameSize.Tests
             }
         }
 
+        [Fact]
+        public void OpenSequentiallyShowsAFileThatIsNotAnImageAndGoesOn()
+        {
+            string broken = Path.Combine(folder, "broken.jpg");
+            File.WriteAllText(broken, "not a picture");
+            string a = Photos.Jpeg(folder, "a.jpg", 800, 600, g => g.Clear(Color.Red));
+            string c = Photos.Jpeg(folder, "c.jpg", 900, 600, g => g.Clear(Color.Lime));
+            using (frmMain main = Ui.Shown(folder))
+            {
+                var texts = Ui.Answering(() => Ui.Click(main, "openSequentiallyToolStripMenuItem"), Ui.Choose("\"" + broken + "\" \"" + a + "\""), Ui.Ok);
+                Assert.Equal("Failed to open file " + broken, Assert.Single(texts));
+                Assert.Null(Picture(main));
+                Assert.Equal("FrameSize", main.Text);
+
+                Ui.Answering(() => Ui.Click(main, "openSequentiallyToolStripMenuItem"), Ui.Choose("\"" + a + "\" \"" + broken + "\" \"" + c + "\""));
+                // Save, Back and Skip that reach the file show it and keep the picture on screen.
+                Action<string, string> fails = (step, shown) =>
+                {
+                    Assert.Equal("Failed to open file " + broken, Assert.Single(Ui.Answering(() => Ui.Click(main, step), Ui.Ok)));
+                    Assert.Equal("FrameSize - " + shown, main.Text);
+                };
+                fails("saveToolStripMenuItem", "a.jpg - Image 1 of 3");
+                Assert.True(File.Exists(Path.Combine(folder, "a_fs.jpg")));
+                Ui.Click(main, "skipToolStripMenuItem");
+                Assert.Equal("FrameSize - c.jpg - Image 3 of 3", main.Text);
+                fails("backToolStripMenuItem", "c.jpg - Image 3 of 3");
+                Ui.Click(main, "backToolStripMenuItem");
+                Assert.Equal("FrameSize - a.jpg - Image 1 of 3", main.Text);
+                fails("skipToolStripMenuItem", "a.jpg - Image 1 of 3");
+                Assert.Equal(new Size(800, 600), Picture(main).Size);
+            }
+        }
+
         static void Mouse(frmMain main, string action, MouseButtons button, int x, int y)
         {
             typeof(Control).GetMethod("OnMouse" + action, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
