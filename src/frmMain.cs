@@ -1504,16 +1504,15 @@ namespace FrameSize
                     tmpOutStringRight = lastCharHack + tmpOutStringRight;
                     sliderFrameGraphics.DrawString(tmpOutStringRight, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), new SolidBrush(Color.White), new Point(0, frameHeight - ImageInfoRowsHeight));
                 }
-
-                if (!Directory.Exists(outputFolder))
-                {
-                    Directory.CreateDirectory(outputFolder);
-                }
             }
 
             // save the created jpg
             try
             {
+                if (!Directory.Exists(outputFolder))
+                {
+                    Directory.CreateDirectory(outputFolder);
+                }
                 // outputQuality is stored in tens. For example, 10 becomes JPEG quality 100. Zero
                 // is raised to 1 so the encoder never gets 0.
                 int intQuality = outputQuality * 10;

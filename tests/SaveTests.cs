@@ -82,7 +82,8 @@ namespace FrameSize.Tests
         public void AFolderThatCannotBeWrittenShowsTheFailure()
         {
             string photo = Photos.Jpeg(folder, "photo2.jpg", 800, 600, g => g.Clear(Color.Red));
-            string missing = Path.Combine(folder, "missing");
+            // A folder under a file can be neither made nor written.
+            string missing = Path.Combine(photo, "missing");
             using (frmMain main = Ui.Shown(folder))
             {
                 main.outputFolder = missing;
