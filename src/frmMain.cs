@@ -158,6 +158,8 @@ namespace FrameSize
                 regLSK.SetValue("InfoStampDataBottom5", infoStampDataBottom5);
                 regLSK.SetValue("InfoStampRightJustifyTop", infoStampRightJustifyTop);
                 regLSK.SetValue("InfoStampRightJustifyBottom", infoStampRightJustifyBottom);
+                regLSK.Close();
+                regCU.Close();
             }
             catch
             {
@@ -187,6 +189,8 @@ namespace FrameSize
             {
                 regLSK = regCU.OpenSubKey("Zenrorel\\FrameSize", true);
                 regLSK.SetValue("LastOpenedFolder", lastOpenedFolder);
+                regLSK.Close();
+                regCU.Close();
             }
             catch
             {
