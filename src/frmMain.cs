@@ -1367,7 +1367,10 @@ namespace FrameSize
                 // Change font size depending on the length of picture width
                 while (true)
                 {
-                    sz = sliderFrameGraphics.MeasureString(longString, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), 0, SF);
+                    using (Font sizeFont = new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel))
+                    {
+                        sz = sliderFrameGraphics.MeasureString(longString, sizeFont, 0, SF);
+                    }
                     if (Math.Round(sz.Width) > frameWidth) { break; }
                     ImageTextFontSize += 1;
                 }
