@@ -1337,8 +1337,9 @@ namespace FrameSize
             }
 
             // Creating this Graphics throws for indexed-pixel images, so only images that allow
-            // drawing get past this point.
-            Graphics.FromImage(pbPhoto.Image);
+            // drawing get past this point. The others are reported as a failed write.
+            try { Graphics.FromImage(pbPhoto.Image).Dispose(); }
+            catch { MessageBox.Show("Failed to write to file " + Path.Combine(outputFolder, Path.GetFileNameWithoutExtension(inFileName) + "_fs.jpg"), "FrameSize Error"); return; }
 
             // Destination 
             sliderFrameGraphics = Graphics.FromImage(sliderFrameImage);

@@ -98,6 +98,23 @@ namespace FrameSize.Tests
         }
 
         [Fact]
+        public void AnIndexedColourPhotoShowsTheFailure()
+        {
+            string photo = Path.Combine(folder, "colours.gif");
+            using (var bitmap = new Bitmap(800, 600)) { bitmap.Save(photo, System.Drawing.Imaging.ImageFormat.Gif); }
+            using (frmMain main = Ui.Shown(folder))
+            {
+                Ui.Open(main, photo);
+
+                var texts = Ui.Answering(() => Save(main), Ui.Ok);
+
+                Assert.Equal("Failed to write to file " + Path.Combine(folder, "colours_fs.jpg"), Assert.Single(texts));
+                Assert.False(File.Exists(Path.Combine(folder, "colours_fs.jpg")));
+                Assert.Equal("", Ui.Field<TextBox>(main, "txtResults").Text);
+            }
+        }
+
+        [Fact]
         public void StampLinesFollowTheSlotRules()
         {
             using (frmMain main = Ui.Shown(folder, stamp: true))
