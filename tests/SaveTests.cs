@@ -78,38 +78,24 @@ namespace FrameSize.Tests
             }
         }
 
-        [Fact]
-        public void AFolderThatCannotBeWrittenShowsTheFailure()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AFolderThatCannotBeWrittenOrAnIndexedColourPhotoShowsTheFailure(bool indexed)
         {
-            string photo = Photos.Jpeg(folder, "photo2.jpg", 800, 600, g => g.Clear(Color.Red));
+            string photo = Path.Combine(folder, indexed ? "photo2.gif" : "photo2.jpg");
+            if (indexed) { using (var bitmap = new Bitmap(800, 600)) { bitmap.Save(photo, System.Drawing.Imaging.ImageFormat.Gif); } }
+            else { Photos.Jpeg(folder, "photo2.jpg", 800, 600, g => g.Clear(Color.Red)); }
             // A folder under a file can be neither made nor written.
-            string missing = Path.Combine(photo, "missing");
-            using (frmMain main = Ui.Shown(folder))
-            {
-                main.outputFolder = missing;
-                Ui.Open(main, photo);
-
-                var texts = Ui.Answering(() => Save(main), Ui.Ok);
-
-                Assert.Equal("Failed to write to file " + Path.Combine(missing, "photo2_fs.jpg"), Assert.Single(texts));
-                Assert.False(File.Exists(Path.Combine(missing, "photo2_fs.jpg")));
-                Assert.Equal("", Ui.Field<TextBox>(main, "txtResults").Text);
-            }
-        }
-
-        [Fact]
-        public void AnIndexedColourPhotoShowsTheFailure()
-        {
-            string photo = Path.Combine(folder, "colours.gif");
-            using (var bitmap = new Bitmap(800, 600)) { bitmap.Save(photo, System.Drawing.Imaging.ImageFormat.Gif); }
-            using (frmMain main = Ui.Shown(folder))
+            string output = indexed ? folder : Path.Combine(photo, "missing");
+            using (frmMain main = Ui.Shown(output))
             {
                 Ui.Open(main, photo);
 
                 var texts = Ui.Answering(() => Save(main), Ui.Ok);
 
-                Assert.Equal("Failed to write to file " + Path.Combine(folder, "colours_fs.jpg"), Assert.Single(texts));
-                Assert.False(File.Exists(Path.Combine(folder, "colours_fs.jpg")));
+                Assert.Equal("Failed to write to file " + Path.Combine(output, "photo2_fs.jpg"), Assert.Single(texts));
+                Assert.False(File.Exists(Path.Combine(output, "photo2_fs.jpg")));
                 Assert.Equal("", Ui.Field<TextBox>(main, "txtResults").Text);
             }
         }
