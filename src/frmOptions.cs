@@ -51,7 +51,6 @@ namespace FrameSize
 
         private void frmOptions_Load(object sender, EventArgs e)
         {
-            // Initial flags to display
             cboInfoStampDataTop1.Items.Clear();
             // Load clears the item lists set in InitializeComponent and refills them with
             // infoStampTypes values, so the ten lists always offer the same choices in the same
@@ -232,7 +231,6 @@ namespace FrameSize
             }
             catch
             {
-                // Error callback
                 MessageBox.Show("The Frame Width field must be a numeric value in pixels", "FrameSize Error");
                 return;
             }
@@ -249,7 +247,6 @@ namespace FrameSize
             }
             catch
             {
-                // Error callback
                 MessageBox.Show("The Frame Height field must be a numeric value in pixels", "FrameSize Error");
                 return;
             }
@@ -261,7 +258,6 @@ namespace FrameSize
             }
             catch
             {
-                // Error callback
                 MessageBox.Show("The output quality slider bar must be between Min (0) and Max (10)", "FrameSize Error");
                 return;
             }
@@ -295,10 +291,8 @@ namespace FrameSize
             ((frmMain)this.Owner).frameWidth = width;
             ((frmMain)this.Owner).frameHeight = height;
             ((frmMain)this.Owner).outputQuality = quality;
-            //Flag for the info stamp checkbox
             ((frmMain)this.Owner).infoStamp = chkInfoStamp.Checked;
 
-            // Flag for the 10 info stamp comboboxes
             ((frmMain)this.Owner).infoStampDataTop1 = cboInfoStampDataTop1.Text;
             ((frmMain)this.Owner).infoStampDataTop2 = cboInfoStampDataTop2.Text;
             ((frmMain)this.Owner).infoStampDataTop3 = cboInfoStampDataTop3.Text;
@@ -313,9 +307,7 @@ namespace FrameSize
             ((frmMain)this.Owner).infoStampDataBottom5 = cboInfoStampDataBottom5.Text;
             ((frmMain)this.Owner).infoStampRightJustifyBottom = chkRightJustifyBottom.Checked;
 
-            //Flag for the calculated image ratio
             ((frmMain)this.Owner).frameRatio = Convert.ToDecimal(this.txtWidth.Text) / Convert.ToDecimal(this.txtHeight.Text);
-            // Flag for the output folder text
             ((frmMain)this.Owner).outputFolder = this.txtOutputFolder.Text;
             // Write option variables to the registry
             ((frmMain)this.Owner).WriteOptionsToRegistry();
