@@ -741,12 +741,12 @@ namespace FrameSize
                         {
                             // Dragging the left edge keeps the right edge fixed. The width shrinks
                             // by as much as the left edge moves right.
-                            selectionWidth = selectionWidth - (new Point(eX, eY)).X + selectionX;
-                            selectionX = (new Point(eX, eY)).X;
+                            selectionWidth = selectionWidth - eX + selectionX;
+                            selectionX = eX;
                         }
                         else
                         {
-                            selectionWidth = selectionWidth - (selectionX + selectionWidth) + (new Point(eX, eY)).X;
+                            selectionWidth = selectionWidth - (selectionX + selectionWidth) + eX;
                         }
                         // After any width change, the height is derived again so the selection
                         // keeps the frame ratio.
@@ -764,13 +764,13 @@ namespace FrameSize
 
                         if (!sizingFromFarSide)
                         {
-                            selectionHeight = selectionHeight - (new Point(eX, eY)).Y + selectionY;
-                            selectionY = (new Point(eX, eY)).Y;
+                            selectionHeight = selectionHeight - eY + selectionY;
+                            selectionY = eY;
                             selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
                         }
                         else
                         {
-                            selectionHeight = selectionHeight - (selectionY + selectionHeight) + (new Point(eX, eY)).Y;
+                            selectionHeight = selectionHeight - (selectionY + selectionHeight) + eY;
                             selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
                         }
                         // Width always follows height after a vertical resize. This keeps the
@@ -789,8 +789,8 @@ namespace FrameSize
 
                         if (!sizingFromFarSide)
                         {
-                            selectionHeight = selectionHeight - (new Point(eX, eY)).Y + selectionY;
-                            selectionY = (new Point(eX, eY)).Y;
+                            selectionHeight = selectionHeight - eY + selectionY;
+                            selectionY = eY;
                             // The right edge stays fixed. X moves left by as much as the derived
                             // width grows.
                             selectionX = selectionX + selectionWidth - Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
@@ -808,8 +808,8 @@ namespace FrameSize
                         Size s = new Size(selectionWidth, selectionHeight);
                         // Moves by the pointer's change since the last event, then stores the
                         // current point as the next starting point.
-                        selectionX = selectionX - (movingFrom.X - (new Point(eX, eY)).X);
-                        selectionY = selectionY - (movingFrom.Y - (new Point(eX, eY)).Y);
+                        selectionX = selectionX - (movingFrom.X - eX);
+                        selectionY = selectionY - (movingFrom.Y - eY);
                         p = new Point(selectionX + ps.X, selectionY + ps.Y);
                         s = new Size(selectionWidth, selectionHeight);
 
