@@ -490,9 +490,6 @@ namespace FrameSize
         /// </summary>
         private void InitialisePictureBox()
         {
-            Point ps;
-            Size s;
-
             // Initialise Variables
             if (pbPhoto.Image == null) { return; }
             if (pbPhoto.Height == 0) { return; }
@@ -547,9 +544,6 @@ namespace FrameSize
                 selectionWidth = scaledPicWidth - minSelectionX;
                 selectionHeight = Convert.ToInt32(Decimal.Round((decimal)selectionWidth / frameRatio));
             }
-            ps = PointToScreen(new Point(pbPhoto.Left, pbPhoto.Top));
-            ps = new Point(selectionX + ps.X, selectionY + ps.Y);
-            s = new Size(selectionWidth, selectionHeight);
             // Mouse moves are ignored until the next Idle event turns them back on. This stops
             // stale moves, queued during DoEvents, from acting on the new layout.
             processMouseMovements = false;
@@ -733,10 +727,6 @@ namespace FrameSize
 
                     if (sizingWE)
                     {
-                        Point ps = PointToScreen(new Point(pbPhoto.Left, pbPhoto.Top));
-                        Point p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        Size s = new Size(selectionWidth, selectionHeight);
-
                         if (!sizingFromFarSide)
                         {
                             // Dragging the left edge keeps the right edge fixed. The width shrinks
@@ -751,17 +741,9 @@ namespace FrameSize
                         // After any width change, the height is derived again so the selection
                         // keeps the frame ratio.
                         selectionHeight = Convert.ToInt32(Decimal.Round((decimal)selectionWidth / frameRatio));
-
-                        p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        s = new Size(selectionWidth, selectionHeight);
-
                     }
                     if (sizingNS)
                     {
-                        Point ps = PointToScreen(new Point(pbPhoto.Left, pbPhoto.Top));
-                        Point p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        Size s = new Size(selectionWidth, selectionHeight);
-
                         if (!sizingFromFarSide)
                         {
                             selectionHeight = selectionHeight - eY + selectionY;
@@ -776,17 +758,9 @@ namespace FrameSize
                         // Width always follows height after a vertical resize. This keeps the
                         // frame ratio.
                         selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
-
-                        p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        s = new Size(selectionWidth, selectionHeight);
-
                     }
                     if (sizingNWSE)
                     {
-                        Point ps = PointToScreen(new Point(pbPhoto.Left, pbPhoto.Top));
-                        Point p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        Size s = new Size(selectionWidth, selectionHeight);
-
                         if (!sizingFromFarSide)
                         {
                             selectionHeight = selectionHeight - eY + selectionY;
@@ -797,21 +771,13 @@ namespace FrameSize
                             selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
                         }
                         selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
-
-                        p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        s = new Size(selectionWidth, selectionHeight);
                     }
                     if (moving)
                     {
-                        Point ps = PointToScreen(new Point(pbPhoto.Left, pbPhoto.Top));
-                        Point p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        Size s = new Size(selectionWidth, selectionHeight);
                         // Moves by the pointer's change since the last event, then stores the
                         // current point as the next starting point.
                         selectionX = selectionX - (movingFrom.X - eX);
                         selectionY = selectionY - (movingFrom.Y - eY);
-                        p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        s = new Size(selectionWidth, selectionHeight);
 
                         movingFrom = new Point(eX, eY);
                     }
@@ -822,12 +788,10 @@ namespace FrameSize
                     if (oldX != selectionX || oldY != selectionY || oldWidth != selectionWidth || oldHeight != selectionHeight)
                     {
                         Point ps = PointToScreen(new Point(pbPhoto.Left, pbPhoto.Top));
-                        Point p = new Point(oldX + ps.X, oldY + ps.Y);
-                        Size s = new Size(oldWidth, oldHeight);
 
                         pbPhoto.Refresh();
-                        p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        s = new Size(selectionWidth, selectionHeight);
+                        Point p = new Point(selectionX + ps.X, selectionY + ps.Y);
+                        Size s = new Size(selectionWidth, selectionHeight);
 
                         // The picture box is repainted before each new frame is drawn. This clears
                         // the frame left from the last mouse move.
@@ -850,11 +814,9 @@ namespace FrameSize
                         if (selectionX + selectionWidth > maxSelectionX) { selectionX = maxSelectionX - selectionWidth; }
                         if (selectionY + selectionHeight > maxSelectionY) { selectionY = maxSelectionY - selectionHeight; }
                         Point ps = PointToScreen(new Point(pbPhoto.Left, pbPhoto.Top));
-                        Point p = new Point(oldX + ps.X, oldY + ps.Y);
-                        Size s = new Size(oldWidth, oldHeight);
                         pbPhoto.Refresh();
-                        p = new Point(selectionX + ps.X, selectionY + ps.Y);
-                        s = new Size(selectionWidth, selectionHeight);
+                        Point p = new Point(selectionX + ps.X, selectionY + ps.Y);
+                        Size s = new Size(selectionWidth, selectionHeight);
                         ControlPaint.DrawReversibleFrame(new Rectangle(p, s), Color.White, FrameStyle.Thick);
                         oldX = selectionX;
                         oldY = selectionY;
