@@ -405,7 +405,7 @@ namespace FrameSize
             }
             // The ratio is recalculated from the final width and height. Every later crop depends
             // on it. For example, 480/234 = 2.051.
-            frameRatio = (decimal)frameWidth / (decimal)frameHeight;
+            frameRatio = (decimal)frameWidth / frameHeight;
         }
 
         // Picture Information
@@ -493,22 +493,22 @@ namespace FrameSize
             // Initialise Variables
             if (pbPhoto.Image == null) { return; }
             if (pbPhoto.Height == 0) { return; }
-            scaledPicRatio = (decimal)pbPhoto.Image.Width / (decimal)pbPhoto.Image.Height;
-            pictureBoxRatio = (decimal)pbPhoto.Width / (decimal)pbPhoto.Height;
+            scaledPicRatio = (decimal)pbPhoto.Image.Width / pbPhoto.Image.Height;
+            pictureBoxRatio = (decimal)pbPhoto.Width / pbPhoto.Height;
             // Width of the picture as drawn when its width fills the box. In Zoom mode that is box
             // height times the picture ratio. For example, a 984x540 box and a 4:3 photo give
             // 540*1.333 = 720.
-            scaledPicWidth = Convert.ToInt32((decimal)pbPhoto.Width / pictureBoxRatio * scaledPicRatio);
+            scaledPicWidth = Convert.ToInt32(pbPhoto.Width / pictureBoxRatio * scaledPicRatio);
             selectionWidth = scaledPicWidth;
-            scaledPicHeight = (short)((decimal)selectionWidth / scaledPicRatio);
-            selectionHeight = Convert.ToInt32(Decimal.Round((decimal)selectionWidth / frameRatio));
+            scaledPicHeight = (int)(selectionWidth / scaledPicRatio);
+            selectionHeight = Convert.ToInt32(Decimal.Round(selectionWidth / frameRatio));
             // Centres the picture horizontally. A negative value means the picture is too wide to
             // fit by height, and the branch below fits it by width instead.
-            selectionX = Convert.ToInt32((pbPhoto.Width - scaledPicWidth) / 2);
+            selectionX = (pbPhoto.Width - scaledPicWidth) / 2;
             selectionY = 1;
             // Smallest allowed selection, in screen pixels, that still maps to frameWidth source
             // pixels. This stops the crop from being enlarged. For example, 480/3000*720 = 115.
-            minSelectionWidth = Convert.ToInt32((decimal)frameWidth / (decimal)pbPhoto.Image.Width * (decimal)scaledPicWidth);
+            minSelectionWidth = Convert.ToInt32((decimal)frameWidth / pbPhoto.Image.Width * scaledPicWidth);
             minSelectionX = selectionX;
             minSelectionY = 1;
             maxSelectionX = selectionX + selectionWidth;
@@ -518,14 +518,14 @@ namespace FrameSize
             // measured from its top edge, minSelectionY.
             if (selectionX < 0)
             {
-                scaledPicHeight = Convert.ToInt32((decimal)pbPhoto.Height * pictureBoxRatio / scaledPicRatio);
+                scaledPicHeight = Convert.ToInt32(pbPhoto.Height * pictureBoxRatio / scaledPicRatio);
                 selectionHeight = scaledPicHeight;
-                scaledPicWidth = (int)((decimal)selectionHeight * scaledPicRatio);
+                scaledPicWidth = (int)(selectionHeight * scaledPicRatio);
                 selectionWidth = scaledPicWidth;
-                selectionHeight = Convert.ToInt32(Decimal.Round((decimal)selectionWidth / frameRatio));
-                selectionY = Convert.ToInt32((pbPhoto.Height - scaledPicHeight) / 2);
+                selectionHeight = Convert.ToInt32(Decimal.Round(selectionWidth / frameRatio));
+                selectionY = (pbPhoto.Height - scaledPicHeight) / 2;
                 selectionX = 1;
-                minSelectionWidth = Convert.ToInt32((decimal)frameHeight / (decimal)pbPhoto.Image.Height * (decimal)scaledPicHeight * frameRatio);
+                minSelectionWidth = Convert.ToInt32((decimal)frameHeight / pbPhoto.Image.Height * scaledPicHeight * frameRatio);
                 minSelectionY = selectionY;
                 minSelectionX = 1;
                 maxSelectionX = selectionX + selectionWidth;
@@ -536,13 +536,13 @@ namespace FrameSize
             if (selectionHeight > scaledPicHeight)
             {
                 selectionHeight = scaledPicHeight - minSelectionY;
-                selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
+                selectionWidth = Convert.ToInt32(Decimal.Round(selectionHeight * frameRatio));
             }
             // The same clamp for width, so the selection always stays inside the scaled picture.
             if (selectionWidth > scaledPicWidth)
             {
                 selectionWidth = scaledPicWidth - minSelectionX;
-                selectionHeight = Convert.ToInt32(Decimal.Round((decimal)selectionWidth / frameRatio));
+                selectionHeight = Convert.ToInt32(Decimal.Round(selectionWidth / frameRatio));
             }
             // Mouse moves are ignored until the next Idle event turns them back on. This stops
             // stale moves, queued during DoEvents, from acting on the new layout.
@@ -675,13 +675,13 @@ namespace FrameSize
                         // The snap limits stop a resize from growing one side so far that the
                         // derived other side would spill past the picture. Width changes are held
                         // back by the height room left, and height changes by the width room left.
-                        int snapBottom = Convert.ToInt32(((decimal)maxSelectionX - (decimal)selectionX) / frameRatio + (decimal)selectionY);
+                        int snapBottom = Convert.ToInt32((maxSelectionX - selectionX) / frameRatio + selectionY);
                         if (eY > snapBottom) { eY = snapBottom; }
-                        int snapTop =  Convert.ToInt32((decimal)selectionY + (decimal)selectionHeight - ((decimal)maxSelectionX - (decimal)selectionX) / frameRatio);
+                        int snapTop =  Convert.ToInt32(selectionY + selectionHeight - (maxSelectionX - selectionX) / frameRatio);
                         if (eY < snapTop) { eY = snapTop; }
-                        int snapLeft = Convert.ToInt32((decimal)selectionX + (decimal)selectionWidth - ((decimal)maxSelectionY - (decimal)selectionY) * frameRatio);
+                        int snapLeft = Convert.ToInt32(selectionX + selectionWidth - (maxSelectionY - selectionY) * frameRatio);
                         if (eX < snapLeft) { eX = snapLeft; }
-                        int snapRight = Convert.ToInt32((decimal)selectionX + ((decimal)maxSelectionY - (decimal)selectionY) * frameRatio);
+                        int snapRight = Convert.ToInt32(selectionX + (maxSelectionY - selectionY) * frameRatio);
                         if (eX > snapRight) { eX = snapRight; }
                         if (sizingWE)
                         {
@@ -705,12 +705,12 @@ namespace FrameSize
                             {
                                 // The smallest height allowed is the smallest width divided by the
                                 // frame ratio.
-                                int maxTop = selectionY + selectionHeight - Convert.ToInt32((decimal)minSelectionWidth / frameRatio);
+                                int maxTop = selectionY + selectionHeight - Convert.ToInt32(minSelectionWidth / frameRatio);
                                 if (eY > maxTop) { eY = maxTop; }
                             }
                             else
                             {
-                                int minBottom = selectionY + Convert.ToInt32((decimal)minSelectionWidth / frameRatio);
+                                int minBottom = selectionY + Convert.ToInt32(minSelectionWidth / frameRatio);
                                 if (eY < minBottom) { eY = minBottom; }
                             }
                         }
@@ -719,9 +719,9 @@ namespace FrameSize
                     {
                         // A top-left diagonal drag keeps the bottom-right corner fixed. The top is
                         // limited so the derived width cannot go past minSelectionX.
-                        int snapTop = Convert.ToInt32((decimal)selectionY + (decimal)selectionHeight - ((decimal)selectionX + (decimal)selectionWidth - (decimal)minSelectionX) / frameRatio);
+                        int snapTop = Convert.ToInt32(selectionY + selectionHeight - (selectionX + selectionWidth - minSelectionX) / frameRatio);
                         if (eY < snapTop) { eY = snapTop; }
-                        int maxTop = selectionY + selectionHeight - Convert.ToInt32((decimal)minSelectionWidth / frameRatio);
+                        int maxTop = selectionY + selectionHeight - Convert.ToInt32(minSelectionWidth / frameRatio);
                         if (eY > maxTop) { eY = maxTop; }
                     }
 
@@ -740,7 +740,7 @@ namespace FrameSize
                         }
                         // After any width change, the height is derived again so the selection
                         // keeps the frame ratio.
-                        selectionHeight = Convert.ToInt32(Decimal.Round((decimal)selectionWidth / frameRatio));
+                        selectionHeight = Convert.ToInt32(Decimal.Round(selectionWidth / frameRatio));
                     }
                     if (sizingNS)
                     {
@@ -748,16 +748,16 @@ namespace FrameSize
                         {
                             selectionHeight = selectionHeight - eY + selectionY;
                             selectionY = eY;
-                            selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
+                            selectionWidth = Convert.ToInt32(Decimal.Round(selectionHeight * frameRatio));
                         }
                         else
                         {
                             selectionHeight = selectionHeight - (selectionY + selectionHeight) + eY;
-                            selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
+                            selectionWidth = Convert.ToInt32(Decimal.Round(selectionHeight * frameRatio));
                         }
                         // Width always follows height after a vertical resize. This keeps the
                         // frame ratio.
-                        selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
+                        selectionWidth = Convert.ToInt32(Decimal.Round(selectionHeight * frameRatio));
                     }
                     if (sizingNWSE)
                     {
@@ -767,10 +767,10 @@ namespace FrameSize
                             selectionY = eY;
                             // The right edge stays fixed. X moves left by as much as the derived
                             // width grows.
-                            selectionX = selectionX + selectionWidth - Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
-                            selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
+                            selectionX = selectionX + selectionWidth - Convert.ToInt32(Decimal.Round(selectionHeight * frameRatio));
+                            selectionWidth = Convert.ToInt32(Decimal.Round(selectionHeight * frameRatio));
                         }
-                        selectionWidth = Convert.ToInt32(Decimal.Round((decimal)selectionHeight * frameRatio));
+                        selectionWidth = Convert.ToInt32(Decimal.Round(selectionHeight * frameRatio));
                     }
                     if (moving)
                     {
@@ -1175,15 +1175,15 @@ namespace FrameSize
             PropertyItem item2 = null;
 
             // Determine source furthest left and top corners and cropped size
-            ieL = Convert.ToInt32((pbPhoto.Width - scaledPicWidth) / 2);
-            ieT = Convert.ToInt32((pbPhoto.Height - scaledPicHeight) / 2);
+            ieL = (pbPhoto.Width - scaledPicWidth) / 2;
+            ieT = (pbPhoto.Height - scaledPicHeight) / 2;
             // Maps the on-screen selection back to source pixels. For example, with a 480-pixel
             // selection on a 960-pixel scaled picture of a 3000-pixel image, scw = 480/960*3000 =
             // 1500.
             scw = Convert.ToInt32((decimal)selectionWidth / scaledPicWidth * pbPhoto.Image.Width);
             // The source height comes from the width and the frame ratio, not from
             // selectionHeight. This keeps the crop at exactly the frame's shape.
-            sch = Convert.ToInt32((decimal)scw / frameRatio);
+            sch = Convert.ToInt32(scw / frameRatio);
             // ieL and ieT repeat the centring offsets used in InitialisePictureBox, so scx and scy
             // are measured from the picture's own top-left corner.
             scx = Convert.ToInt32(((decimal)selectionX - ieL) / scaledPicWidth * pbPhoto.Image.Width);
@@ -1380,8 +1380,8 @@ namespace FrameSize
                 // The solid part is the text width less the band divided by 1.8. For example,
                 // 300-pixel text on a 480 frame gives 300 - floor(120/1.8) = 300 - 66 = 234, so
                 // the fade starts before the text ends.
-                rightPadOffset = leftTextWidth - Convert.ToInt32(Math.Floor((float)centerDefaultPercent / 1.8));
-                rightJustifyOffset = rightTextWidth - Convert.ToInt32(Math.Floor((float)centerDefaultPercent / 1.8));
+                rightPadOffset = leftTextWidth - Convert.ToInt32(Math.Floor(centerDefaultPercent / 1.8));
+                rightJustifyOffset = rightTextWidth - Convert.ToInt32(Math.Floor(centerDefaultPercent / 1.8));
 
                 // With frames under 4 pixels wide the band is zero, and no backing is drawn.
                 if (centerDefaultPercent > 0)
@@ -1491,7 +1491,7 @@ namespace FrameSize
 
                 System.Drawing.Imaging.Encoder myEncoder = System.Drawing.Imaging.Encoder.Quality;
                 EncoderParameters myEncoderParameters = new EncoderParameters(1);
-                EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, (long)intQuality);
+                EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, intQuality);
                 myEncoderParameters.Param[0] = myEncoderParameter;
 
                 // The output name is the input name with its extension removed and "_fs.jpg"
@@ -2011,7 +2011,7 @@ namespace FrameSize
                 // would make this division throw.
                 frameWidth = loadFrameWidth;
                 frameHeight = loadFrameHeight;
-                frameRatio = (decimal)frameWidth / (decimal)frameHeight;
+                frameRatio = (decimal)frameWidth / frameHeight;
                 outputFolder = loadOutputFolder;
                 outputQuality = loadOutputQuality;
                 infoStamp = loadInfoStamp;
