@@ -1131,8 +1131,8 @@ namespace FrameSize
             int ieL;
             int ieT;
             #region PropertyItem
-            byte[] framewidth = new byte[4];
-            byte[] frameheight = new byte[4];
+            byte[] frameWidthBytes = new byte[4];
+            byte[] frameHeightBytes = new byte[4];
             string outString;
             #endregion
             #region InfoStampTextEtcetera
@@ -1171,8 +1171,8 @@ namespace FrameSize
             int rightPadOffset;
             int rightJustifyOffset;
             #endregion
-            PropertyItem item1 = null;
-            PropertyItem item2 = null;
+            PropertyItem widthItem = null;
+            PropertyItem heightItem = null;
 
             // Determine source furthest left and top corners and cropped size
             ieL = (pbPhoto.Width - scaledPicWidth) / 2;
@@ -1191,21 +1191,20 @@ namespace FrameSize
 
             sliderFrameImage = new Bitmap(frameWidth, frameHeight);
 
-            PropertyItem[] itmA, itmB;
-            int intA = 0;
-            // pItm is never read. intA tracks the same position so PropertyItems can be indexed
-            // directly. Each access to PropertyItems returns a fresh array, so changes to item1 or
-            // item2 do not touch the source image.
+            int itemIndex = 0;
+            // pItm is never read. itemIndex tracks the same position so PropertyItems can be
+            // indexed directly. Each access to PropertyItems returns a fresh array, so changes to
+            // widthItem or heightItem do not touch the source image.
             foreach (PropertyItem pItm in pbPhoto.Image.PropertyItems)
             {
-                item1 = null;
-                item2 = null;
+                widthItem = null;
+                heightItem = null;
                 // A bad or unsupported tag only skips that tag. The copy carries on with the rest.
                 try
                 {
-                    if (pbPhoto.Image.PropertyItems[intA].Id == 36867)
+                    if (pbPhoto.Image.PropertyItems[itemIndex].Id == 36867)
                     {
-                        infoStampDateString = Encoding.ASCII.GetString(pbPhoto.Image.PropertyItems[intA].Value, 0, pbPhoto.Image.PropertyItems[intA].Len);
+                        infoStampDateString = Encoding.ASCII.GetString(pbPhoto.Image.PropertyItems[itemIndex].Value, 0, pbPhoto.Image.PropertyItems[itemIndex].Len);
                         // Strings shorter than 19 characters are ignored. imageDateTaken then
                         // keeps its 1900-01-01 value, which GetOutputString reads as "no date".
                         if (infoStampDateString.Length >= 19)
@@ -1218,84 +1217,82 @@ namespace FrameSize
                             imageDateTaken = new DateTime(Convert.ToInt32(infoStampDateString.Substring(0, 4)), Convert.ToInt32(infoStampDateString.Substring(5, 2)), Convert.ToInt32(infoStampDateString.Substring(8, 2)), Convert.ToInt32(infoStampDateString.Substring(11, 2)), Convert.ToInt32(infoStampDateString.Substring(14, 2)), Convert.ToInt32(infoStampDateString.Substring(17, 2)));
                         }
                     }
-                    if (pbPhoto.Image.PropertyItems[intA].Id == 40091)
+                    if (pbPhoto.Image.PropertyItems[itemIndex].Id == 40091)
                     {
-                        infoStampPictureTitle = Encoding.Unicode.GetString(pbPhoto.Image.PropertyItems[intA].Value, 0, pbPhoto.Image.PropertyItems[intA].Len);
+                        infoStampPictureTitle = Encoding.Unicode.GetString(pbPhoto.Image.PropertyItems[itemIndex].Value, 0, pbPhoto.Image.PropertyItems[itemIndex].Len);
                         // Unicode text values can end in a NUL character. Only one trailing NUL is
                         // removed before trimming. A zero-length value makes Substring throw, and
                         // the tag is then skipped.
                         if (infoStampPictureTitle.Substring(infoStampPictureTitle.Length - 1, 1) == "\0") { infoStampPictureTitle = infoStampPictureTitle.Substring(0, infoStampPictureTitle.Length - 1); }
                         infoStampPictureTitle = infoStampPictureTitle.Trim();
                     }
-                    if (pbPhoto.Image.PropertyItems[intA].Id == 40095)
+                    if (pbPhoto.Image.PropertyItems[itemIndex].Id == 40095)
                     {
-                        infoStampPictureSubject = Encoding.Unicode.GetString(pbPhoto.Image.PropertyItems[intA].Value, 0, pbPhoto.Image.PropertyItems[intA].Len);
+                        infoStampPictureSubject = Encoding.Unicode.GetString(pbPhoto.Image.PropertyItems[itemIndex].Value, 0, pbPhoto.Image.PropertyItems[itemIndex].Len);
                         if (infoStampPictureSubject.Substring(infoStampPictureSubject.Length - 1, 1) == "\0") { infoStampPictureSubject = infoStampPictureSubject.Substring(0, infoStampPictureSubject.Length - 1); }
                         infoStampPictureSubject = infoStampPictureSubject.Trim();
                     }
-                    if (pbPhoto.Image.PropertyItems[intA].Id == 40093)
+                    if (pbPhoto.Image.PropertyItems[itemIndex].Id == 40093)
                     {
-                        infoStampPictureAuthor = Encoding.Unicode.GetString(pbPhoto.Image.PropertyItems[intA].Value, 0, pbPhoto.Image.PropertyItems[intA].Len);
+                        infoStampPictureAuthor = Encoding.Unicode.GetString(pbPhoto.Image.PropertyItems[itemIndex].Value, 0, pbPhoto.Image.PropertyItems[itemIndex].Len);
                         if (infoStampPictureAuthor.Substring(infoStampPictureAuthor.Length - 1, 1) == "\0") { infoStampPictureAuthor = infoStampPictureAuthor.Substring(0, infoStampPictureAuthor.Length - 1); }
                         infoStampPictureAuthor = infoStampPictureAuthor.Trim();
                     }
-                    if (pbPhoto.Image.PropertyItems[intA].Id == 271)
+                    if (pbPhoto.Image.PropertyItems[itemIndex].Id == 271)
                     {
-                        infoStampCameraMake = Encoding.ASCII.GetString(pbPhoto.Image.PropertyItems[intA].Value, 0, pbPhoto.Image.PropertyItems[intA].Len);
+                        infoStampCameraMake = Encoding.ASCII.GetString(pbPhoto.Image.PropertyItems[itemIndex].Value, 0, pbPhoto.Image.PropertyItems[itemIndex].Len);
                         if (infoStampCameraMake.Substring(infoStampCameraMake.Length - 1, 1) == "\0") { infoStampCameraMake = infoStampCameraMake.Substring(0, infoStampCameraMake.Length - 1); }
                         infoStampCameraMake = infoStampCameraMake.Trim();
                     }
-                    if (pbPhoto.Image.PropertyItems[intA].Id == 272)
+                    if (pbPhoto.Image.PropertyItems[itemIndex].Id == 272)
                     {
-                        infoStampCameraModel = Encoding.ASCII.GetString(pbPhoto.Image.PropertyItems[intA].Value, 0, pbPhoto.Image.PropertyItems[intA].Len);
+                        infoStampCameraModel = Encoding.ASCII.GetString(pbPhoto.Image.PropertyItems[itemIndex].Value, 0, pbPhoto.Image.PropertyItems[itemIndex].Len);
                         if (infoStampCameraModel.Substring(infoStampCameraModel.Length - 1, 1) == "\0") { infoStampCameraModel = infoStampCameraModel.Substring(0, infoStampCameraModel.Length - 1); }
                         infoStampCameraModel = infoStampCameraModel.Trim();
                     }
                     // This tag is not copied across. Its bytes are replaced by the frame width as
                     // a 4-byte value, so the saved JPEG reports the output width rather than the
                     // source width.
-                    if (pbPhoto.Image.PropertyItems[intA].Id == 40962)
+                    if (pbPhoto.Image.PropertyItems[itemIndex].Id == 40962)
                     {
-                        framewidth = BitConverter.GetBytes(frameWidth);
-                        itmA = pbPhoto.Image.PropertyItems;
+                        frameWidthBytes = BitConverter.GetBytes(frameWidth);
                         // PropertyItem has no public constructor, so an existing item is fetched
                         // and then overwritten with the new id, type, length and value.
-                        item1 = itmA[0];
-                        item1.Id = 40962;
-                        item1.Type = pbPhoto.Image.PropertyItems[intA].Type;
-                        item1.Len = 4;
-                        item1.Value = framewidth;
+                        widthItem = pbPhoto.Image.PropertyItems[0];
+                        widthItem.Id = 40962;
+                        widthItem.Type = pbPhoto.Image.PropertyItems[itemIndex].Type;
+                        widthItem.Len = 4;
+                        widthItem.Value = frameWidthBytes;
                     }
                     // As above, but for the frame height.
-                    if (pbPhoto.Image.PropertyItems[intA].Id == 40963)
+                    if (pbPhoto.Image.PropertyItems[itemIndex].Id == 40963)
                     {
-                        frameheight = BitConverter.GetBytes(frameHeight);
-                        itmB = pbPhoto.Image.PropertyItems;
-                        item2 = itmB[0];
-                        item2.Id = 40963;
-                        item2.Type = pbPhoto.Image.PropertyItems[intA].Type;
-                        item2.Len = 4;
-                        item2.Value = frameheight;
+                        frameHeightBytes = BitConverter.GetBytes(frameHeight);
+                        heightItem = pbPhoto.Image.PropertyItems[0];
+                        heightItem.Id = 40963;
+                        heightItem.Type = pbPhoto.Image.PropertyItems[itemIndex].Type;
+                        heightItem.Len = 4;
+                        heightItem.Value = frameHeightBytes;
                     }
                     // Only one item is written per pass. A rewritten width or height item takes
                     // the place of the source item for that tag.
-                    if (item1 != null)
+                    if (widthItem != null)
                     {
-                        sliderFrameImage.SetPropertyItem(item1);
+                        sliderFrameImage.SetPropertyItem(widthItem);
                     }
-                    else if (item2 != null)
+                    else if (heightItem != null)
                     {
-                        sliderFrameImage.SetPropertyItem(item2);
+                        sliderFrameImage.SetPropertyItem(heightItem);
                     }
                     else
                     {
-                        sliderFrameImage.SetPropertyItem(pbPhoto.Image.PropertyItems[intA]);
+                        sliderFrameImage.SetPropertyItem(pbPhoto.Image.PropertyItems[itemIndex]);
                     }
                 }
                 catch
                 {
                 }
-                intA++;
+                itemIndex++;
             }
 
             // Creating this Graphics throws for indexed-pixel images, so only images that allow
