@@ -1140,12 +1140,12 @@ namespace FrameSize
             // the frame image.
             ImageAttributes fade = new ImageAttributes();
             ColorMatrix clrMtx = new ColorMatrix();
-            Bitmap blankLine;
-            Graphics blankLineGraphics;
-            Bitmap sliderFrameImageInfo;
-            Graphics sliderFrameGraphicsInfo;
-            string tmpOutStringLeft = "";
-            string tmpOutStringRight = "";
+            Bitmap topBar;
+            Graphics topBarGraphics;
+            Bitmap bottomBar;
+            Graphics bottomBarGraphics;
+            string topText = "";
+            string bottomText = "";
             string infoStampDateString = "";
             string infoStampPictureTitle = "";
             string infoStampPictureSubject = "";
@@ -1163,13 +1163,13 @@ namespace FrameSize
             string longString = "888888888888888888888888888888888888888888888888888888888888888888888888888888888888888";
             // Two leading spaces pad the text away from the frame edge. MeasureTrailingSpaces
             // makes sure these spaces are counted when measuring.
-            string lastCharHack = "  ";
+            string textPadding = "  ";
             StringFormat SF = new StringFormat();
-            int leftTextWidth;
-            int rightTextWidth;
-            int centerDefaultPercent;
-            int rightPadOffset;
-            int rightJustifyOffset;
+            int topTextWidth;
+            int bottomTextWidth;
+            int fadeWidth;
+            int topSolidWidth;
+            int bottomSolidWidth;
             #endregion
             PropertyItem widthItem = null;
             PropertyItem heightItem = null;
@@ -1342,134 +1342,134 @@ namespace FrameSize
                 fade.SetColorMatrix(clrMtx);
                 fade.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipX);
 
-                tmpOutStringLeft = GetOutputString(infoStampDataTop1, infoStampDataTop2, infoStampDataTop3, infoStampDataTop4, infoStampDataTop5, imageDateTaken, inFileName, infoStampPictureTitle, infoStampPictureSubject, infoStampPictureAuthor, infoStampCameraMake, infoStampCameraModel);
-                tmpOutStringRight = GetOutputString(infoStampDataBottom1, infoStampDataBottom2, infoStampDataBottom3, infoStampDataBottom4, infoStampDataBottom5, imageDateTaken, inFileName, infoStampPictureTitle, infoStampPictureSubject, infoStampPictureAuthor, infoStampCameraMake, infoStampCameraModel);
+                topText = GetOutputString(infoStampDataTop1, infoStampDataTop2, infoStampDataTop3, infoStampDataTop4, infoStampDataTop5, imageDateTaken, inFileName, infoStampPictureTitle, infoStampPictureSubject, infoStampPictureAuthor, infoStampCameraMake, infoStampCameraModel);
+                bottomText = GetOutputString(infoStampDataBottom1, infoStampDataBottom2, infoStampDataBottom3, infoStampDataBottom4, infoStampDataBottom5, imageDateTaken, inFileName, infoStampPictureTitle, infoStampPictureSubject, infoStampPictureAuthor, infoStampCameraMake, infoStampCameraModel);
 
                 sliderFrameGraphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
                 // Cuts one character at a time from the end until the padded text fits the frame
                 // width. An empty string ends the loop, so it always finishes.
                 while (true)
                 {
-                    sz = sliderFrameGraphics.MeasureString(lastCharHack + tmpOutStringLeft, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), 0, SF);
-                    leftTextWidth = Convert.ToInt32(Math.Round(sz.Width));
-                    if ((leftTextWidth <= frameWidth) || (tmpOutStringLeft == "")) { break; }
-                    tmpOutStringLeft = tmpOutStringLeft.Substring(0, tmpOutStringLeft.Length - 1);
+                    sz = sliderFrameGraphics.MeasureString(textPadding + topText, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), 0, SF);
+                    topTextWidth = Convert.ToInt32(Math.Round(sz.Width));
+                    if ((topTextWidth <= frameWidth) || (topText == "")) { break; }
+                    topText = topText.Substring(0, topText.Length - 1);
                 }
                 while (true)
                 {
-                    sz = sliderFrameGraphics.MeasureString(lastCharHack + tmpOutStringRight, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), 0, SF);
-                    rightTextWidth = Convert.ToInt32(Math.Round(sz.Width));
-                    if ((rightTextWidth <= frameWidth) || (tmpOutStringRight == "")) { break; }
-                    tmpOutStringRight = tmpOutStringRight.Substring(0, tmpOutStringRight.Length - 1);
+                    sz = sliderFrameGraphics.MeasureString(textPadding + bottomText, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), 0, SF);
+                    bottomTextWidth = Convert.ToInt32(Math.Round(sz.Width));
+                    if ((bottomTextWidth <= frameWidth) || (bottomText == "")) { break; }
+                    bottomText = bottomText.Substring(0, bottomText.Length - 1);
                 }
 
                 // The gradient band is a quarter of the frame width. For example, a 480-pixel
                 // frame gives a 120-pixel band.
-                centerDefaultPercent = frameWidth / 4;
-                // blankLine - Text height
-                blankLine = new Bitmap(frameWidth, ImageInfoRowsHeight);
+                fadeWidth = frameWidth / 4;
+                // Each backing bar is one text row high
+                topBar = new Bitmap(frameWidth, ImageInfoRowsHeight);
 
-                blankLineGraphics = Graphics.FromImage(blankLine);
+                topBarGraphics = Graphics.FromImage(topBar);
                 
-                sliderFrameImageInfo = new Bitmap(frameWidth, ImageInfoRowsHeight);
-                sliderFrameGraphicsInfo = Graphics.FromImage(sliderFrameImageInfo);
+                bottomBar = new Bitmap(frameWidth, ImageInfoRowsHeight);
+                bottomBarGraphics = Graphics.FromImage(bottomBar);
 
                 // The solid part is the text width less the band divided by 1.8. For example,
                 // 300-pixel text on a 480 frame gives 300 - floor(120/1.8) = 300 - 66 = 234, so
                 // the fade starts before the text ends.
-                rightPadOffset = leftTextWidth - Convert.ToInt32(Math.Floor(centerDefaultPercent / 1.8));
-                rightJustifyOffset = rightTextWidth - Convert.ToInt32(Math.Floor(centerDefaultPercent / 1.8));
+                topSolidWidth = topTextWidth - Convert.ToInt32(Math.Floor(fadeWidth / 1.8));
+                bottomSolidWidth = bottomTextWidth - Convert.ToInt32(Math.Floor(fadeWidth / 1.8));
 
                 // With frames under 4 pixels wide the band is zero, and no backing is drawn.
-                if (centerDefaultPercent > 0)
+                if (fadeWidth > 0)
                 {
                     if (infoStampRightJustifyTop)
                     {
                         // Fade in towards the right, solid to the right edge
-                        Rectangle Rect1R = new Rectangle(frameWidth - rightPadOffset - centerDefaultPercent, 0, centerDefaultPercent, ImageInfoRowsHeight);
+                        Rectangle Rect1R = new Rectangle(frameWidth - topSolidWidth - fadeWidth, 0, fadeWidth, ImageInfoRowsHeight);
                         Rectangle RectCntrR = new Rectangle(Rect1R.Right, 0, frameWidth - Rect1R.Right, ImageInfoRowsHeight);
-                        System.Drawing.Drawing2D.LinearGradientBrush transPerlDark = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1R, Color.Transparent, Color.Black, 0.0F);
+                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1R, Color.Transparent, Color.Black, 0.0F);
                         SolidBrush solidBlk = new SolidBrush(Color.Black);
-                        transPerlDark.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
-                        blankLineGraphics.FillRectangle(transPerlDark, Rect1R);
-                        blankLineGraphics.FillRectangle(solidBlk, RectCntrR);
+                        fadeBrush.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
+                        topBarGraphics.FillRectangle(fadeBrush, Rect1R);
+                        topBarGraphics.FillRectangle(solidBlk, RectCntrR);
                     }
                     else
                     {
                         // Solid from the left edge, fading out towards the right
-                        Rectangle Rect2 = new Rectangle(0, 0, rightPadOffset, ImageInfoRowsHeight);
-                        Rectangle Rect1 = new Rectangle(Rect2.Right, 0, centerDefaultPercent, ImageInfoRowsHeight);
-                        System.Drawing.Drawing2D.LinearGradientBrush transPerlDark = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1, Color.Black, Color.Transparent, 0.0F);
+                        Rectangle Rect2 = new Rectangle(0, 0, topSolidWidth, ImageInfoRowsHeight);
+                        Rectangle Rect1 = new Rectangle(Rect2.Right, 0, fadeWidth, ImageInfoRowsHeight);
+                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1, Color.Black, Color.Transparent, 0.0F);
                         SolidBrush solidBlk = new SolidBrush(Color.Black);
-                        transPerlDark.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
-                        blankLineGraphics.FillRectangle(transPerlDark, Rect1);
-                        blankLineGraphics.FillRectangle(solidBlk, Rect2);
+                        fadeBrush.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
+                        topBarGraphics.FillRectangle(fadeBrush, Rect1);
+                        topBarGraphics.FillRectangle(solidBlk, Rect2);
                     }
 
                     if (infoStampRightJustifyBottom)
                     {
                         // Fade in towards the right, solid to the right edge
-                        Rectangle Rect1R = new Rectangle(frameWidth - rightJustifyOffset - centerDefaultPercent, 0, centerDefaultPercent, ImageInfoRowsHeight);
+                        Rectangle Rect1R = new Rectangle(frameWidth - bottomSolidWidth - fadeWidth, 0, fadeWidth, ImageInfoRowsHeight);
                         Rectangle RectCntrR = new Rectangle(Rect1R.Right, 0, frameWidth - Rect1R.Right, ImageInfoRowsHeight);
-                        System.Drawing.Drawing2D.LinearGradientBrush transPerlDark = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1R, Color.Transparent, Color.Black, 0.0F);
+                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1R, Color.Transparent, Color.Black, 0.0F);
                         SolidBrush solidBlk = new SolidBrush(Color.Black);
-                        transPerlDark.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
-                        sliderFrameGraphicsInfo.FillRectangle(transPerlDark, Rect1R);
-                        sliderFrameGraphicsInfo.FillRectangle(solidBlk, RectCntrR);
+                        fadeBrush.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
+                        bottomBarGraphics.FillRectangle(fadeBrush, Rect1R);
+                        bottomBarGraphics.FillRectangle(solidBlk, RectCntrR);
                     }
                     else
                     {
                         // Solid from the left edge, fading out towards the right
-                        Rectangle Rect2 = new Rectangle(0, 0, rightJustifyOffset, ImageInfoRowsHeight);
-                        Rectangle Rect1 = new Rectangle(Rect2.Right, 0, centerDefaultPercent, ImageInfoRowsHeight);
-                        System.Drawing.Drawing2D.LinearGradientBrush transPerlDark = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1, Color.Black, Color.Transparent, 0.0F);
+                        Rectangle Rect2 = new Rectangle(0, 0, bottomSolidWidth, ImageInfoRowsHeight);
+                        Rectangle Rect1 = new Rectangle(Rect2.Right, 0, fadeWidth, ImageInfoRowsHeight);
+                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1, Color.Black, Color.Transparent, 0.0F);
                         SolidBrush solidBlk = new SolidBrush(Color.Black);
-                        transPerlDark.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
-                        sliderFrameGraphicsInfo.FillRectangle(transPerlDark, Rect1);
-                        sliderFrameGraphicsInfo.FillRectangle(solidBlk, Rect2);
+                        fadeBrush.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
+                        bottomBarGraphics.FillRectangle(fadeBrush, Rect1);
+                        bottomBarGraphics.FillRectangle(solidBlk, Rect2);
                     }
                 }
                 // The backing bar is drawn only when some slot is set and the built text is not
                 // empty. This avoids a dark bar with nothing on it.
                 if (infoStampDataTop1 != "" || infoStampDataTop2 != "" || infoStampDataTop3 != "" || infoStampDataTop4 != "" || infoStampDataTop5 != "")
                 {
-                    if (tmpOutStringLeft != "")
+                    if (topText != "")
                     {
-                        sliderFrameGraphics.DrawImage(blankLine, new Rectangle(0, 0, frameWidth, ImageInfoRowsHeight), 0, 0, frameWidth, ImageInfoRowsHeight, GraphicsUnit.Pixel, fade);
+                        sliderFrameGraphics.DrawImage(topBar, new Rectangle(0, 0, frameWidth, ImageInfoRowsHeight), 0, 0, frameWidth, ImageInfoRowsHeight, GraphicsUnit.Pixel, fade);
                     }
                 }
                 if (infoStampDataBottom1 != "" || infoStampDataBottom2 != "" || infoStampDataBottom3 != "" || infoStampDataBottom4 != "" || infoStampDataBottom5 != "")
                 {
-                    if (tmpOutStringRight != "")
+                    if (bottomText != "")
                     {
-                        sliderFrameGraphics.DrawImage(sliderFrameImageInfo, new Rectangle(0, frameHeight - ImageInfoRowsHeight, frameWidth, ImageInfoRowsHeight), 0, 0, frameWidth, ImageInfoRowsHeight, GraphicsUnit.Pixel, fade);
+                        sliderFrameGraphics.DrawImage(bottomBar, new Rectangle(0, frameHeight - ImageInfoRowsHeight, frameWidth, ImageInfoRowsHeight), 0, 0, frameWidth, ImageInfoRowsHeight, GraphicsUnit.Pixel, fade);
                     }
                 }
                 // Right-justified text is measured with the padding added to the end and then
                 // drawn without it. This leaves a gap of two spaces at the right edge.
                 if (infoStampRightJustifyTop)
                 {
-                    tmpOutStringLeft += lastCharHack;
-                    sz = sliderFrameGraphics.MeasureString(tmpOutStringLeft, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), 0, SF);
-                    tmpOutStringLeft = tmpOutStringLeft.Substring(0, tmpOutStringLeft.Length - lastCharHack.Length);
-                    sliderFrameGraphics.DrawString(tmpOutStringLeft, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), new SolidBrush(Color.White), new Point(Convert.ToInt32((frameWidth) - Math.Round(sz.Width)), 0));
+                    topText += textPadding;
+                    sz = sliderFrameGraphics.MeasureString(topText, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), 0, SF);
+                    topText = topText.Substring(0, topText.Length - textPadding.Length);
+                    sliderFrameGraphics.DrawString(topText, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), new SolidBrush(Color.White), new Point(Convert.ToInt32((frameWidth) - Math.Round(sz.Width)), 0));
                 }
                 else
                 {
-                    tmpOutStringLeft = lastCharHack + tmpOutStringLeft;
-                    sliderFrameGraphics.DrawString(tmpOutStringLeft, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), new SolidBrush(Color.White), new Point(0, 0));
+                    topText = textPadding + topText;
+                    sliderFrameGraphics.DrawString(topText, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), new SolidBrush(Color.White), new Point(0, 0));
                 }
                 if (infoStampRightJustifyBottom)
                 {
-                    tmpOutStringRight += lastCharHack;
-                    sz = sliderFrameGraphics.MeasureString(tmpOutStringRight, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), 0, SF);
-                    tmpOutStringRight = tmpOutStringRight.Substring(0, tmpOutStringRight.Length - lastCharHack.Length);
-                    sliderFrameGraphics.DrawString(tmpOutStringRight, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), new SolidBrush(Color.White), new Point(Convert.ToInt32((frameWidth) - Math.Round(sz.Width)), frameHeight - ImageInfoRowsHeight));
+                    bottomText += textPadding;
+                    sz = sliderFrameGraphics.MeasureString(bottomText, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), 0, SF);
+                    bottomText = bottomText.Substring(0, bottomText.Length - textPadding.Length);
+                    sliderFrameGraphics.DrawString(bottomText, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), new SolidBrush(Color.White), new Point(Convert.ToInt32((frameWidth) - Math.Round(sz.Width)), frameHeight - ImageInfoRowsHeight));
                 }
                 else
                 {
-                    tmpOutStringRight = lastCharHack + tmpOutStringRight;
-                    sliderFrameGraphics.DrawString(tmpOutStringRight, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), new SolidBrush(Color.White), new Point(0, frameHeight - ImageInfoRowsHeight));
+                    bottomText = textPadding + bottomText;
+                    sliderFrameGraphics.DrawString(bottomText, new Font("Microsoft Sans Serif", ImageTextFontSize, FontStyle.Regular, GraphicsUnit.Pixel), new SolidBrush(Color.White), new Point(0, frameHeight - ImageInfoRowsHeight));
                 }
             }
 
