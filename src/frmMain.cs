@@ -1128,8 +1128,8 @@ namespace FrameSize
             int scy;
             int scw;
             int sch;
-            int ieL;
-            int ieT;
+            int pictureLeft;
+            int pictureTop;
             #region PropertyItem
             byte[] frameWidthBytes = new byte[4];
             byte[] frameHeightBytes = new byte[4];
@@ -1175,8 +1175,8 @@ namespace FrameSize
             PropertyItem heightItem = null;
 
             // Determine source furthest left and top corners and cropped size
-            ieL = (pbPhoto.Width - scaledPicWidth) / 2;
-            ieT = (pbPhoto.Height - scaledPicHeight) / 2;
+            pictureLeft = (pbPhoto.Width - scaledPicWidth) / 2;
+            pictureTop = (pbPhoto.Height - scaledPicHeight) / 2;
             // Maps the on-screen selection back to source pixels. For example, with a 480-pixel
             // selection on a 960-pixel scaled picture of a 3000-pixel image, scw = 480/960*3000 =
             // 1500.
@@ -1184,10 +1184,10 @@ namespace FrameSize
             // The source height comes from the width and the frame ratio, not from
             // selectionHeight. This keeps the crop at exactly the frame's shape.
             sch = Convert.ToInt32(scw / frameRatio);
-            // ieL and ieT repeat the centring offsets used in InitialisePictureBox, so scx and scy
-            // are measured from the picture's own top-left corner.
-            scx = Convert.ToInt32(((decimal)selectionX - ieL) / scaledPicWidth * pbPhoto.Image.Width);
-            scy = Convert.ToInt32(((decimal)selectionY - ieT) / scaledPicHeight * pbPhoto.Image.Height);
+            // pictureLeft and pictureTop repeat the centring offsets used in InitialisePictureBox,
+            // so scx and scy are measured from the picture's own top-left corner.
+            scx = Convert.ToInt32(((decimal)selectionX - pictureLeft) / scaledPicWidth * pbPhoto.Image.Width);
+            scy = Convert.ToInt32(((decimal)selectionY - pictureTop) / scaledPicHeight * pbPhoto.Image.Height);
 
             sliderFrameImage = new Bitmap(frameWidth, frameHeight);
 
