@@ -1386,47 +1386,47 @@ namespace FrameSize
                     if (infoStampRightJustifyTop)
                     {
                         // Fade in towards the right, solid to the right edge
-                        Rectangle Rect1R = new Rectangle(frameWidth - topSolidWidth - fadeWidth, 0, fadeWidth, ImageInfoRowsHeight);
-                        Rectangle RectCntrR = new Rectangle(Rect1R.Right, 0, frameWidth - Rect1R.Right, ImageInfoRowsHeight);
-                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1R, Color.Transparent, Color.Black, 0.0F);
+                        Rectangle fadeRect = new Rectangle(frameWidth - topSolidWidth - fadeWidth, 0, fadeWidth, ImageInfoRowsHeight);
+                        Rectangle solidRect = new Rectangle(fadeRect.Right, 0, frameWidth - fadeRect.Right, ImageInfoRowsHeight);
+                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(fadeRect, Color.Transparent, Color.Black, 0.0F);
                         SolidBrush solidBlk = new SolidBrush(Color.Black);
                         fadeBrush.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
-                        topBarGraphics.FillRectangle(fadeBrush, Rect1R);
-                        topBarGraphics.FillRectangle(solidBlk, RectCntrR);
+                        topBarGraphics.FillRectangle(fadeBrush, fadeRect);
+                        topBarGraphics.FillRectangle(solidBlk, solidRect);
                     }
                     else
                     {
                         // Solid from the left edge, fading out towards the right
-                        Rectangle Rect2 = new Rectangle(0, 0, topSolidWidth, ImageInfoRowsHeight);
-                        Rectangle Rect1 = new Rectangle(Rect2.Right, 0, fadeWidth, ImageInfoRowsHeight);
-                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1, Color.Black, Color.Transparent, 0.0F);
+                        Rectangle solidRect = new Rectangle(0, 0, topSolidWidth, ImageInfoRowsHeight);
+                        Rectangle fadeRect = new Rectangle(solidRect.Right, 0, fadeWidth, ImageInfoRowsHeight);
+                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(fadeRect, Color.Black, Color.Transparent, 0.0F);
                         SolidBrush solidBlk = new SolidBrush(Color.Black);
                         fadeBrush.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
-                        topBarGraphics.FillRectangle(fadeBrush, Rect1);
-                        topBarGraphics.FillRectangle(solidBlk, Rect2);
+                        topBarGraphics.FillRectangle(fadeBrush, fadeRect);
+                        topBarGraphics.FillRectangle(solidBlk, solidRect);
                     }
 
                     if (infoStampRightJustifyBottom)
                     {
                         // Fade in towards the right, solid to the right edge
-                        Rectangle Rect1R = new Rectangle(frameWidth - bottomSolidWidth - fadeWidth, 0, fadeWidth, ImageInfoRowsHeight);
-                        Rectangle RectCntrR = new Rectangle(Rect1R.Right, 0, frameWidth - Rect1R.Right, ImageInfoRowsHeight);
-                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1R, Color.Transparent, Color.Black, 0.0F);
+                        Rectangle fadeRect = new Rectangle(frameWidth - bottomSolidWidth - fadeWidth, 0, fadeWidth, ImageInfoRowsHeight);
+                        Rectangle solidRect = new Rectangle(fadeRect.Right, 0, frameWidth - fadeRect.Right, ImageInfoRowsHeight);
+                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(fadeRect, Color.Transparent, Color.Black, 0.0F);
                         SolidBrush solidBlk = new SolidBrush(Color.Black);
                         fadeBrush.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
-                        bottomBarGraphics.FillRectangle(fadeBrush, Rect1R);
-                        bottomBarGraphics.FillRectangle(solidBlk, RectCntrR);
+                        bottomBarGraphics.FillRectangle(fadeBrush, fadeRect);
+                        bottomBarGraphics.FillRectangle(solidBlk, solidRect);
                     }
                     else
                     {
                         // Solid from the left edge, fading out towards the right
-                        Rectangle Rect2 = new Rectangle(0, 0, bottomSolidWidth, ImageInfoRowsHeight);
-                        Rectangle Rect1 = new Rectangle(Rect2.Right, 0, fadeWidth, ImageInfoRowsHeight);
-                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(Rect1, Color.Black, Color.Transparent, 0.0F);
+                        Rectangle solidRect = new Rectangle(0, 0, bottomSolidWidth, ImageInfoRowsHeight);
+                        Rectangle fadeRect = new Rectangle(solidRect.Right, 0, fadeWidth, ImageInfoRowsHeight);
+                        System.Drawing.Drawing2D.LinearGradientBrush fadeBrush = new System.Drawing.Drawing2D.LinearGradientBrush(fadeRect, Color.Black, Color.Transparent, 0.0F);
                         SolidBrush solidBlk = new SolidBrush(Color.Black);
                         fadeBrush.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
-                        bottomBarGraphics.FillRectangle(fadeBrush, Rect1);
-                        bottomBarGraphics.FillRectangle(solidBlk, Rect2);
+                        bottomBarGraphics.FillRectangle(fadeBrush, fadeRect);
+                        bottomBarGraphics.FillRectangle(solidBlk, solidRect);
                     }
                 }
                 // The backing bar is drawn only when some slot is set and the built text is not
